@@ -26,7 +26,7 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        public static T[] FindObjectsOfType<T>() => Engine.InPlay().SelectMany(g => g.components.OfType<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() { return Engine.InPlay().SelectMany(g => g.components.OfType<T>()).ToArray(); }
 
         internal Object Clone() { return (Object)MemberwiseClone(); }
 
