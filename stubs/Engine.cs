@@ -38,12 +38,13 @@ namespace UnityEngine
         public static void Step()
         {
             foreach (var root in roots.Where(g => g.activeSelf).ToList()) Awake(root);
-            var scripts = InPlay().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            var components = InPlay().SelectMany(g => g.components).ToList();
+            var scripts = components.OfType<MonoBehaviour>().ToList();
             foreach (var s in scripts)
                 if (s.enabled && !s.started) { s.started = true; s.Send("Start"); }
-            Triggers();
+            Triggers(components.OfType<Collider>().ToList());
             var running = coroutines.ToList();
-            foreach (var c in InPlay().SelectMany(g => g.components).ToList()) c.Tick();
+            foreach (var c in components) c.Tick();
             foreach (var s in scripts)
                 if (s.enabled && s.started) s.Send("Update");
             var live = InPlay();
@@ -66,9 +67,8 @@ namespace UnityEngine
         }
 
         // Sphere colliders: when two of different objects start to overlap and one is a trigger, both sides hear of it.
-        static void Triggers()
+        static void Triggers(List<Collider> colliders)
         {
-            var colliders = InPlay().SelectMany(g => g.components.OfType<Collider>()).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in colliders)
                 foreach (var b in colliders)

@@ -214,7 +214,7 @@ public class GameTests
         (bool moving, string log) Shoot(Vector3 at, bool onServer = true, int count = 1)
         {
             var shots = Enumerable.Range(0, count).Select(_ => Object.Instantiate(scene.projectilePrefab, at, Quaternion.identity)).ToList();
-            foreach (var shot in shots.Where(_ => onServer)) NetworkServer.Spawn(shot);
+            if (onServer) shots.ForEach(NetworkServer.Spawn);
             shots.ForEach(s => s.GetComponent<baseProjectileBehavior>().shootByPlayerID = 1);
             var log = Logged(() => Frames(1));
             return (shots[0].GetComponent<baseProjectileBehavior>().GetProjectileEnable, log);
