@@ -51,17 +51,17 @@ public class playerLook : MonoBehaviour
         //movimento vertical(mantendo assim a camera atras do jogador)
         xAxisClamp += rotAmountY;
 
-        // At a limit the total is clamped and this frame's pitch step is dropped, so the camera
-        // stops at the bound and any overshoot is lost.
+        // At a limit the total is clamped and this frame's pitch step is cut by the overshoot, so the
+        // camera stops exactly at the bound.
         if(xAxisClamp>maxXAxisAngle)
         {
+            rotAmountY -= xAxisClamp - maxXAxisAngle;
             xAxisClamp = maxXAxisAngle;
-            rotAmountY = 0;
         }
         else if(xAxisClamp< minXAxisAngle)
         {
+            rotAmountY -= xAxisClamp - minXAxisAngle;
             xAxisClamp = minXAxisAngle;
-            rotAmountY = 0;
         }
 
 

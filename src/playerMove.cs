@@ -116,7 +116,7 @@ public class playerMove : MonoBehaviour
             timeInAir += Time.deltaTime;
 
             yield return null;
-        } while (!charController.isGrounded && charController.collisionFlags != CollisionFlags.Above);
+        } while (!charController.isGrounded && (charController.collisionFlags & CollisionFlags.Above) == 0);
 
         //volta a ativar o slope limit depois da func terminar
         charController.slopeLimit = 45.0f;

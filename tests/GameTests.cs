@@ -153,6 +153,12 @@ public class GameTests
         Input.SetAxis("Mouse Y", -1);
         Frames(20);
         Assert.Equal(-70, Degrees(Math.Asin(camera.forward.y)), 1e-2);
+        Input.SetAxis("Mouse Y", 0.8f);
+        Frames(18);
+        Assert.Equal(70, Degrees(Math.Asin(camera.forward.y)), 1e-2);
+        Input.SetAxis("Mouse Y", -0.8f);
+        Frames(3);
+        Assert.Equal(46, Degrees(Math.Asin(camera.forward.y)), 1e-2);
     }
 
     [Fact]
