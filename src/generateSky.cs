@@ -81,7 +81,7 @@ public class generateSky : MonoBehaviour
     private void UpdateMesh()
     {
         vertex.Clear();
-        vertex = filter.mesh.vertices.OfType<Vector3>().ToList();
+        vertex = filter.mesh.vertices.ToList();
         int vIndex = 0;
         for (int y = 0; y < gridSize; ++y)
         {
@@ -168,10 +168,8 @@ public class generateSky : MonoBehaviour
     //Gera o ceu
     private void Generate()
     {
-        vertex = new List<Vector3>();
-        // The new list is replaced at once by a copy of the mesh vertices, so its order follows
-        // the mesh vertex order.
-        vertex = filter.mesh.vertices.OfType<Vector3>().ToList();
+        // The list is a copy of the mesh vertices, so its order follows the mesh vertex order.
+        vertex = filter.mesh.vertices.ToList();
         int vIndex = 0;
         for (int y = 0; y < gridSize; ++y)
         {
